@@ -23,6 +23,7 @@ public class Tween
 
     internal static void Step()
     {
+        running.RemoveAll(tween => tween.target.gameObject.destroyed);
         foreach (var tween in running.ToList().Where(running.Contains))
         {
             var progress = Math.Min((tween.elapsed += Time.deltaTime) / tween.duration, 1);

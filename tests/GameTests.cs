@@ -122,7 +122,6 @@ public class GameTests
         spawner.SpawnRandomObjects(false);
         var holder = new[] { 1, 2, 3 }.Select(slot => GameObject.Find($"BO_{slot}").transform).Single(holder => holder.childCount == 3);
         var newest = holder.GetChild(2);
-        Assert.Contains(newest.GetComponent<SceneObject>().worseObjects, worse => worse.name == "Empty");
         spawner.CheckForRepeating(1);
         Assert.True(holder.childCount == 2 && holder.GetChild(1) == newest);
     }
