@@ -45,7 +45,7 @@ public class SceneObject : MonoBehaviour
            objectSpawner.SpawnRandomObjects(false);
            for (int i = 0; i < 2; i++)
                 objectSpawner.Bars[i].value = 1000;
-           StartCoroutine(objectSpawner.Countdown());
+           objectSpawner.StartCoroutine(objectSpawner.Countdown());
        });
     }
 

@@ -66,10 +66,10 @@ public class GameTests
         do spawner = StartMatch();
         while (BlueSlotShowing("Paper|Scissors") == "");
         Game.Click(BlueSlotShowing("Paper|Scissors"));
-        Frames(38);
-        Assert.Matches(@"hearts R 2 B 1, B to play, bar 9/10, BB_1 \w+, BB_2 \w+, BB_3 \w+$", Game.Screen());
+        Frames(106);
+        Assert.Matches(@"hearts R 2 B 1, B to play, bar 6/10, BB_1 \w+, BB_2 \w+, BB_3 \w+$", Game.Screen());
         Assert.Equal("EmptyHeart", GameObject.Find("BH_1").GetComponent<SpriteRenderer>().sprite.name);
-        Frames(122);
+        Frames(54);
         Assert.DoesNotContain(spawner.failedObject, GameObject.FindGameObjectsWithTag("Object"));
     }
 
