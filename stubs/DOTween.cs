@@ -34,7 +34,6 @@ public class Tween
         }
     }
 
-    // InOutBack dips and overshoots; OutBounce rebounds off the end.
     float Eased(float p) => ease switch
     {
         Ease.InOutBack => p * p * (3 - 2 * p) - .1f * (float)Math.Sin(2 * Math.PI * p),
