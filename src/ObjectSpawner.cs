@@ -31,11 +31,11 @@ public class ObjectSpawner : MonoBehaviour
     {
         // The first centre object comes from the empty asset, so a correct first pick must list it
         // among its worse objects.
-        SceneObject empetyObj = Instantiate(ScenePrefabObject).GetComponent<SceneObject>();
-        empetyObj.name = empty.name;
-        empetyObj.objectRenderer.sprite = empty.GetObjectImage();
-        empetyObj.worseObjects = empty.GetWorseObjects();
-        currentObject = empetyObj.gameObject;
+        SceneObject emptyObj = Instantiate(ScenePrefabObject).GetComponent<SceneObject>();
+        emptyObj.name = empty.name;
+        emptyObj.objectRenderer.sprite = empty.GetObjectImage();
+        emptyObj.worseObjects = empty.GetWorseObjects();
+        currentObject = emptyObj.gameObject;
         Bars[0] = GameObject.Find("R_Slider").GetComponent<Slider>();
         Bars[1] = GameObject.Find("B_Slider").GetComponent<Slider>();
         // Passing true flips redTurn first, so with redTurn starting true, blue plays first.
