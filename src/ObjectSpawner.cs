@@ -79,9 +79,8 @@ public class ObjectSpawner : MonoBehaviour
                Destroy(ObjectsToDestroy);
             }
         if (newTurn) redTurn = !redTurn;
-        int red = TurnToInt();
         StartCoroutine(Countdown());
-        GameObject[] AllButtons = ButtonsListLists[red].GetButtonsList();
+        GameObject[] AllButtons = ButtonsListLists[TurnToInt()].GetButtonsList();
         for (int i = 0; i < AllButtons.Length; i++)
         {
             int randomNumber = Random.Range(0, AllObjects.Length);
