@@ -101,12 +101,12 @@ public class ObjectSpawner : MonoBehaviour
 
     public IEnumerator Countdown()
     {
-        int red = TurnToInt();
+        int player = TurnToInt();
         // 200 steps of 5 drain a full bar of 1000. Each step waits at least a frame, so the
         // duration depends on frame rate.
         for (int i = 0; i < 200; i++)
         {
-            Bars[red].value -= 5;
+            Bars[player].value -= 5;
             yield return new WaitForSeconds(0.0001f);
         }
     } 
@@ -114,29 +114,29 @@ public class ObjectSpawner : MonoBehaviour
     /// <summary>
     /// More than two children means index 1 is a stale object left after a new one was added.
     /// </summary>
-    public void CheckForRepeating(int red)
+    public void CheckForRepeating(int player)
     {
-        GameObject[] AllButtons = ButtonsListLists[red].GetButtonsList();
+        GameObject[] AllButtons = ButtonsListLists[player].GetButtonsList();
         for (int i = 0; i < AllButtons.Length; i++)
             if (AllButtons[i].transform.childCount > 2)
                 Destroy(AllButtons[i].transform.GetChild(1).gameObject);
     }
 
-    private void CheckHealthSprites(int red)
+    private void CheckHealthSprites(int player)
     {
         string[] colors = {"RH", "BH"};
-        switch (Health[red])
+        switch (Health[player])
         {
             case 0:
                 Destroy(GameObject.Find("Canvas"));
                 Instantiate(GameOver);
                 // Index 1 is blue, so red has won and the winner sprite is swapped.
-                if (red == 1) GameObject.Find("Win").GetComponent<SpriteRenderer>().sprite = RedWins;
+                if (player == 1) GameObject.Find("Win").GetComponent<SpriteRenderer>().sprite = RedWins;
                 Destroy(gameObject);
                 break;
             case 1:
-                GameObject.Find(colors[red] + "_1").GetComponent<SpriteRenderer>().sprite = emptyHealth;
-                GameObject.Find(colors[red] + "_2").GetComponent<SpriteRenderer>().sprite = fullHealth;
+                GameObject.Find(colors[player] + "_1").GetComponent<SpriteRenderer>().sprite = emptyHealth;
+                GameObject.Find(colors[player] + "_2").GetComponent<SpriteRenderer>().sprite = fullHealth;
                 StopAllCoroutines();
                 StartCoroutine(Countdown());
                 break;
